@@ -1,0 +1,64 @@
+using NAudio.Wave;
+using System.IO;
+using System.Net.NetworkInformation;
+using System.Windows;
+using System.Windows.Controls;
+
+namespace Quizbuzzer
+{
+    public class AudioUtil
+    {
+
+        /// <summary>
+        /// Does nothing when the saved choice is "Aus". Any earlier player is stopped and disposed
+        /// before a new one is made, so only one background track plays at a time.
+        /// </summary>
+        public static void PlayHinterGrundMusik()
+        {
+            if (GlobalVariables.selectedFileNameHinterGrundMusik == "Aus")
+            {
+                return;
+            }
+            // Pfad zur mp3-Datei für die Hintergrundmusik
+           
+            string selectedFileName = GlobalVariables.selectedFileNameHinterGrundMusik + ".mp3";
+            string selectedFilePath = Path.Combine(GlobalVariables.folderPathHinterGrundMusik, selectedFileName);
+
+            // Stoppen Sie die aktuelle Wiedergabe, falls eine läuft
+            if (GlobalVariables.waveOut != null && GlobalVariables.waveOut.PlaybackState == PlaybackState.Playing)
+            {
+                GlobalVariables.waveOut.Stop();
+                GlobalVariables.waveOut.Dispose();
+                GlobalVariables.waveOut = null;
+            }
+
+            // Spielen Sie den neuen Sound ab
+            GlobalVariables.waveOut = new WaveOutEvent();
+            // Only a missing directory is caught here; the player is then released and left null,
+            // so callers can test for null.
+            try
+            {
+                var audioFileReader = new AudioFileReader(selectedFilePath);
+                GlobalVariables.waveOut.Init(audioFileReader);
+                GlobalVariables.waveOut.Play();
+            }catch (DirectoryNotFoundException e)
+            {
+                GlobalVariables.waveOut.Stop();
+                GlobalVariables.waveOut.Dispose();
+                GlobalVariables.waveOut = null;
+            }
+            
+        }
+
+        public static void StopHinterGrundMusik()
+        {
+            if (GlobalVariables.waveOut != null)
+            {
+                GlobalVariables.waveOut.Stop();
+                GlobalVariables.waveOut.Dispose();
+                GlobalVariables.waveOut = null;
+            }
+        }
+
+    }
+}
