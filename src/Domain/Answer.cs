@@ -1,0 +1,9 @@
+namespace Quizbuzzer.Domain
+{
+    public class Answer
+    {
+        public string Text { get; set; }
+
+        public bool IsCorrect { get; set; }
+    }
+}

@@ -1,0 +1,12 @@
+using Quizbuzzer.Util;
+
+namespace Quizbuzzer.ViewModels
+{
+    public class HelpViewModel : NotifiyPropertyChanged
+    {
+        public LocalizationUtil Localization
+        {
+            get;
+        } = LocalizationUtil.Instance;
+    }
+}
