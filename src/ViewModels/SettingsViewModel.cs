@@ -244,7 +244,7 @@ namespace Quizbuzzer.ViewModels
                 currentFile = new QuestionFile() { Headline = csvContent.Columns[0].Name.ToString() };
                 foreach (DataFrameRow row in this.filteredRows(csvContent))
                 {
-                    String[] rowAsStrings = row.Select(f => f.ToString()).ToArray();
+                    String[] rowAsStrings = row.Select(f => f?.ToString() ?? String.Empty).ToArray();
                     currentFile.Questions.Add(this.questionFromCurrentRow(rowAsStrings));
                 }
             }
@@ -260,7 +260,7 @@ namespace Quizbuzzer.ViewModels
 
         private IEnumerable<DataFrameRow> filteredRows(DataFrame data) => data.Rows.Where(r =>
         {
-            String[] rowAsStrings = r.Select(f => f.ToString()).ToArray();
+            String[] rowAsStrings = r.Select(f => f?.ToString() ?? String.Empty).ToArray();
 
             // Keeps only rows whose first field parses as an integer and whose question text is
             // non-empty; blank or free-text lines are skipped.
