@@ -341,9 +341,6 @@ namespace Quizbuzzer
             GlobalVariables.BuzzerPressed_WaitForAnswer = true;
             StopHinterGrundMusik();
 
-            NotifyBuzzerPressed();
-
-
             // Only the first press after FirstBuzzer is cleared marks a winner. Later presses
             // still stop the timer and music and raise NotifyBuzzerPressed, but change no
             // highlight.
@@ -371,6 +368,9 @@ namespace Quizbuzzer
                 // timestamp
                 GlobalVariables.TimePressed = $"{GlobalVariables.Timer.Elapsed.Seconds}s {GlobalVariables.Timer.Elapsed.Milliseconds}ms";
             }
+
+            // Raised once FirstBuzzer and TimePressed tell who was first.
+            NotifyBuzzerPressed();
         }
 
         /// <summary>
