@@ -92,6 +92,8 @@ namespace Quizbuzzer.ViewModels
             GameViewModel = new GameViewModel();
             SettingsViewModel = new SettingsViewModel();
             HelpViewModel = new HelpViewModel();
+            // The start screen shows first, so the game starts with the saved settings.
+            OpenStartScreenHandler(null);
             // Without admin rights the firewall step is skipped silently and no rule is added.
             if (IsAdministrator())
             {
