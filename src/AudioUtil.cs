@@ -50,6 +50,23 @@ namespace Quizbuzzer
             
         }
 
+        /// <summary>
+        /// Plays a file of the ReviewSound folder once, on a player of its own, so that the
+        /// background music goes on.
+        /// </summary>
+        public static void PlayReviewSound(string fileName)
+        {
+            var waveOut = new WaveOutEvent();
+            var audioFileReader = new AudioFileReader(Path.Combine(GlobalVariables.folderPathReviewSound, fileName));
+            waveOut.PlaybackStopped += (_, _) =>
+            {
+                waveOut.Dispose();
+                audioFileReader.Dispose();
+            };
+            waveOut.Init(audioFileReader);
+            waveOut.Play();
+        }
+
         public static void StopHinterGrundMusik()
         {
             if (GlobalVariables.waveOut != null)

@@ -23,6 +23,14 @@ namespace Quizbuzzer
             Address = address;
         }
 
+        /// <summary>
+        /// Called when the device reports a press of its button.
+        /// </summary>
+        public void Press()
+        {
+            BuzzerPressed?.Invoke(this, EventArgs.Empty);
+        }
+
         public void SetIdentified(bool identified)
         {
             IsIdentified = identified;

@@ -1,3 +1,5 @@
+using Quizbuzzer.ViewModels;
+using System.Windows;
 using System.Windows.Controls;
 
 namespace Quizbuzzer
@@ -13,6 +15,11 @@ namespace Quizbuzzer
 		public GameEnd()
 		{
 			InitializeComponent();
+		}
+
+		private void btn_ResetPoints(object sender, RoutedEventArgs e)
+		{
+			((GameEndViewModel)DataContext).ResetGamePoints();
 		}
 	}
 }

@@ -85,5 +85,15 @@ namespace Quizbuzzer.Util
         public string Caption => GetString(nameof(Caption));
         public string FormatErrorText => GetString(nameof(FormatErrorText));
         public string UnexpectedErrorText => GetString(nameof(UnexpectedErrorText));
+        public string StartQuestionText => GetString(nameof(StartQuestionText));
+        public string EndGameText => GetString(nameof(EndGameText));
+        public string ResultsText => GetString(nameof(ResultsText));
+        public string NextRoundText => GetString(nameof(NextRoundText));
+        public string RoundText => GetString(nameof(RoundText));
+        public string FirstBuzzerText => GetString(nameof(FirstBuzzerText));
+        public string RightText => GetString(nameof(RightText));
+        public string WrongText => GetString(nameof(WrongText));
+        public string ShowAnswerText => GetString(nameof(ShowAnswerText));
+        public string ResetPointsText => GetString(nameof(ResetPointsText));
     }
 }
