@@ -95,5 +95,23 @@ namespace Quizbuzzer.Util
         public string WrongText => GetString(nameof(WrongText));
         public string ShowAnswerText => GetString(nameof(ShowAnswerText));
         public string ResetPointsText => GetString(nameof(ResetPointsText));
+        public string StartMenuText => GetString(nameof(StartMenuText));
+        public string SettingsMenuText => GetString(nameof(SettingsMenuText));
+        public string HelpMenuText => GetString(nameof(HelpMenuText));
+        public string OpenFileText => GetString(nameof(OpenFileText));
+        public string DeleteFileText => GetString(nameof(DeleteFileText));
+        public string LanguageText => GetString(nameof(LanguageText));
+        public string PlayButtonText => GetString(nameof(PlayButtonText));
+        public string ShowStartDialogText => GetString(nameof(ShowStartDialogText));
+        public string LockBuzzerText => GetString(nameof(LockBuzzerText));
+        public string ResultColorText => GetString(nameof(ResultColorText));
+        public string ReviewSoundText => GetString(nameof(ReviewSoundText));
+        public string BuzzerSoundText => GetString(nameof(BuzzerSoundText));
+        public string BackgroundMusicText => GetString(nameof(BackgroundMusicText));
+        public string PlayText => GetString(nameof(PlayText));
+        public string ResetBuzzersText => GetString(nameof(ResetBuzzersText));
+        public string HelpText => GetString(nameof(HelpText));
+        public string StartupText => GetString(nameof(StartupText));
+        public string OkText => GetString(nameof(OkText));
     }
 }
