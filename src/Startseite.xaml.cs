@@ -134,24 +134,26 @@ namespace Quizbuzzer
         }
 
         /// <summary>
-        /// The control of the team that pressed first, or null while no team has pressed.
+        /// Scores the answer of the team that pressed first, with its colour and sound where the
+        /// settings ask for them. False while no team has pressed or the round is over.
         /// </summary>
-        private BuzzerControl FirstBuzzerControl()
+        private bool ScoreAnswer(bool right)
         {
-            return GlobalVariables.BuzzerControls.FirstOrDefault(c => c.Buzzer == GlobalVariables.FirstBuzzer);
+            BuzzerControl control = GlobalVariables.BuzzerControls.FirstOrDefault(c => c.Buzzer == GlobalVariables.FirstBuzzer);
+            if (control == null || GlobalVariables.roundOver)
+                return false;
+            control.UpdateGamePoints(right);
+            if (Game.ResultColorEnabled)
+                control.SetTeamNameBackground(right ? Brushes.Green : Brushes.Red);
+            if (Game.ReviewSoundEnabled)
+                AudioUtil.PlayReviewSound(right ? "Richtig.mp3" : "Falsch.mp3");
+            return true;
         }
 
         private void btnWin_Click(object sender, RoutedEventArgs e)
         {
-            BuzzerControl control = FirstBuzzerControl();
-            if (control == null || GlobalVariables.roundOver)
-                return;
-            control.UpdateGamePoints(true);
-            if (Game.ResultColorEnabled)
-                control.SetTeamNameBackground(Brushes.Green);
-            if (Game.ReviewSoundEnabled)
-                AudioUtil.PlayReviewSound("Richtig.mp3");
-            GlobalVariables.roundOver = true;
+            if (ScoreAnswer(true))
+                GlobalVariables.roundOver = true;
         }
 
         /// <summary>
@@ -160,14 +162,8 @@ namespace Quizbuzzer
         /// </summary>
         private async void btnLose_Click(object sender, RoutedEventArgs e)
         {
-            BuzzerControl control = FirstBuzzerControl();
-            if (control == null || GlobalVariables.roundOver)
+            if (!ScoreAnswer(false))
                 return;
-            control.UpdateGamePoints(false);
-            if (Game.ResultColorEnabled)
-                control.SetTeamNameBackground(Brushes.Red);
-            if (Game.ReviewSoundEnabled)
-                AudioUtil.PlayReviewSound("Falsch.mp3");
             if (Game.LockBuzzerAfterWrong)
                 GlobalVariables.FirstBuzzer.LockedBuzzerAfterWrong = true;
             GlobalVariables.FirstBuzzer = null;
