@@ -36,6 +36,11 @@ namespace Quizbuzzer.Tests
             }
             game.NextQuestion();
             Assert.Null(game.CurrentQuestion);
+
+            // A newly loaded file starts the game over, as MainViewModel does it.
+            game.CurrentQuestionNumber = -1;
+            game.NextQuestion();
+            Assert.Same(file.Questions[0], game.CurrentQuestion.Question);
         }
 
         [Fact]
