@@ -19,7 +19,7 @@ namespace Quizbuzzer.Util
         /// </summary>
         public IDictionary<string, CultureInfo> SupportedLanguages { get; } = new Dictionary<string, CultureInfo>();
 
-        public CultureInfo CurrentCulture { get; private set; }
+        public CultureInfo CurrentCulture => Resources.Culture;
 
         /// <summary>
         /// Raised after a language is loaded, for texts that are set in code rather than bound.
@@ -66,8 +66,7 @@ namespace Quizbuzzer.Util
         /// </summary>
         public void LoadLanguage(string language)
         {
-            CurrentCulture = CultureInfo.GetCultureInfo(language);
-            Resources.Culture = CurrentCulture;
+            Resources.Culture = CultureInfo.GetCultureInfo(language);
             OnPropertyChanged(string.Empty);
             LanguageChanged?.Invoke();
         }
