@@ -233,8 +233,9 @@ namespace Quizbuzzer
             Random random = new Random();
             Color col;
             // A colour is returned only if it is not in assignedColors, which is shared by all
-            // controls. The loop can end only while at least one of the eleven colours is still
-            // free.
+            // controls. Once all eleven colours are taken they are handed out again.
+            if (assignedColors.Count == availableColors.Count)
+                assignedColors.Clear();
             do
             {
                 col = availableColors[random.Next(availableColors.Count)];
@@ -366,7 +367,7 @@ namespace Quizbuzzer
                 PlayBuzzerTonAsync();
 
                 // timestamp
-                GlobalVariables.TimePressed = $"{GlobalVariables.Timer.Elapsed.Seconds}s {GlobalVariables.Timer.Elapsed.Milliseconds}ms";
+                GlobalVariables.TimePressed = $"{(int)GlobalVariables.Timer.Elapsed.TotalSeconds}s {GlobalVariables.Timer.Elapsed.Milliseconds}ms";
             }
 
             // Raised once FirstBuzzer and TimePressed tell who was first.
