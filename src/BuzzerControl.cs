@@ -390,15 +390,8 @@ namespace Quizbuzzer
         /// </summary>
         private async Task PlayBuzzerTonAsync()
         {
-            string filePrefix;
-            if (GlobalVariables.selectedFileNameBuzzerTon == "Ding")
-                filePrefix = "1-";
-            else
-                filePrefix = "2-";
-
-            // The file name takes the form "1-Ding.mp3" for "Ding", and "2-" plus the selected
-            // name plus ".mp3" for any other value.
-            string selectedFileName = filePrefix + GlobalVariables.selectedFileNameBuzzerTon + ".mp3";
+            // The selected item's file name, such as "1-Ding.mp3".
+            string selectedFileName = GlobalVariables.selectedFileNameBuzzerTon;
             string selectedFilePath = System.IO.Path.Combine(GlobalVariables.folderPathBuzzerTon, selectedFileName);
 
             if (GlobalVariables.waveOut != null && GlobalVariables.waveOut.PlaybackState == PlaybackState.Playing)

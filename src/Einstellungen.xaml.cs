@@ -55,10 +55,10 @@ namespace Quizbuzzer
             if(Properties.Settings.Default.BuzzerSound != string.Empty)
             {
                 // With no saved buzzer sound, the first item marked IsSelected during loading
-                // stays selected while selectedFileNameBuzzerTon keeps its "Ding" default.
-                GlobalVariables.selectedFileNameBuzzerTon = Properties.Settings.Default.BuzzerSound;
+                // stays selected while selectedFileNameBuzzerTon keeps its "1-Ding.mp3" default.
                var selectedBuzzerTon = cb_BuzzerTon.Items.Cast<ComboBoxItem>().Where(i => i.Content.ToString() == Properties.Settings.Default.BuzzerSound).FirstOrDefault();
                 cb_BuzzerTon.SelectedItem = selectedBuzzerTon;
+                GlobalVariables.selectedFileNameBuzzerTon = (string)selectedBuzzerTon?.Tag;
 
             }
 
@@ -202,8 +202,7 @@ namespace Quizbuzzer
 
 
         /// <summary>
-        /// The shown name, not the Tag, is stored and saved; PlayBuzzerTonAsync rebuilds the file
-        /// name from it.
+        /// The shown name is saved; the Tag's file name is what PlayBuzzerTonAsync plays.
         /// </summary>
         private void cb_ds_BuzzerTon(object sender, EventArgs e)
         {
@@ -213,7 +212,7 @@ namespace Quizbuzzer
             if (selectedFileName != null)
             {
                 GlobalVariables.IsDefaultBuzzerTon = false;
-                GlobalVariables.selectedFileNameBuzzerTon = selectedFileName.Content.ToString();
+                GlobalVariables.selectedFileNameBuzzerTon = selectedFileName.Tag.ToString();
 
                 Properties.Settings.Default.BuzzerSound = selectedFileName.Content.ToString();
                 Properties.Settings.Default.Save();
@@ -244,15 +243,11 @@ namespace Quizbuzzer
 
 
         /// <summary>
-        /// The file name is rebuilt as a prefix plus the shown name: "Ding" becomes "1-Ding.mp3",
-        /// and every other name gets "2-", so buzzer files must follow that numbering to be found.
+        /// Plays the selected item's file, such as "1-Ding.mp3".
         /// </summary>
         private async Task PlayBuzzerTonAsync()
         {
-            string filePrefix;
-            if(GlobalVariables.selectedFileNameBuzzerTon == "Ding") filePrefix = "1-";
-            else  filePrefix = "2-";
-            string selectedFileName = filePrefix + GlobalVariables.selectedFileNameBuzzerTon + ".mp3";
+            string selectedFileName = GlobalVariables.selectedFileNameBuzzerTon;
             string selectedFilePath = Path.Combine(GlobalVariables.folderPathBuzzerTon, selectedFileName);
 
             // Stops shared background playback first, so the buzzer does not play over the music.

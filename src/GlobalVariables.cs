@@ -28,10 +28,9 @@ namespace Quizbuzzer
         public static string folderPathReviewSound { get; } = Path.Combine(BaseDirectory, "Audios", "ReviewSound");
         public static string folderPathHinterGrundMusik { get; } = Path.Combine(BaseDirectory, "Audios", "HintergrundMusik");
         /// <summary>
-        /// The default sound name matches the "Ding" check in PlayBuzzerTonAsync, which yields the
-        /// file "1-Ding.mp3".
+        /// The file name of the buzzer sound, as the settings' item keeps it in its Tag.
         /// </summary>
-        public static string selectedFileNameBuzzerTon { get; set; } = "Ding";
+        public static string selectedFileNameBuzzerTon { get; set; } = "1-Ding.mp3";
         public static string selectedFileNameHinterGrundMusik { get; set; } = Path.Combine(folderPathHinterGrundMusik, "Jeopardy");
         public static bool IsDefaultHinterGrundMusik { get; set; } = true;
         public static bool IsDefaultBuzzerTon { get; set; } = true;
