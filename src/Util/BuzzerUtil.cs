@@ -36,12 +36,12 @@ namespace Quizbuzzer.Util
             timer.Elapsed += (_,_) => ipv4 = null;
             timer.Start();
         }
-        private static void SendCommandToEACHBuzzerAsync(bool LockAfterWrong)
+        private static void SendCommandToEACHBuzzerAsync(ToDo command, bool LockAfterWrong)
         {
             foreach (Buzzer b in GlobalVariables.ConnectedBuzzers)
             {
                 // Buzzers marked locked after a wrong answer get Last (off); every other buzzer
-                // gets Reset.
+                // gets the command.
                 if (LockAfterWrong && b.LockedBuzzerAfterWrong)//Sperren des Buzzers jenachdem wie in den Optionen aktiviert oder nicht
                 {
                     logger.LogInformation("{BuzzerUtil}[SendCommandToEACHBuzzerAsync] send Last -> Buzzer off");
@@ -49,8 +49,8 @@ namespace Quizbuzzer.Util
                 }
                 else
                 {
-                    logger.LogInformation("{BuzzerUtil}[SendCommandToEACHBuzzerAsync] send Reset");
-                    b.Send(ToDo.Reset);
+                    logger.LogInformation("{BuzzerUtil}[SendCommandToEACHBuzzerAsync] send " + command);
+                    b.Send(command);
                 }
 
             }
@@ -65,7 +65,7 @@ namespace Quizbuzzer.Util
             // Specify the data to send to the client.  
             var msg = new byte[] { (byte)command };
 
-            UdpClient udpClient = new UdpClient();
+            using UdpClient udpClient = new UdpClient();
             udpClient.EnableBroadcast = true;
             var ip = ipAddress.GetAddressBytes();
             ip[3] = 255;
@@ -89,7 +89,7 @@ namespace Quizbuzzer.Util
             // whenever LockAfterWrong is set, because locking must be decided per buzzer.
             if (ipAddress == null || LockAfterWrong)
             {
-                if (showPopUp == true)
+                if (showPopUp == true && ipAddress == null)
                 {
                     // This text is fixed German and does not follow the selected language.
                     MessageBox.Show("Die Netzwerkadresse für die Buzzer konnte nicht identifiziert werden. \nBitte die Verbindung überprüfen. Wenn der Fehler trotz Verbindung besteht, bitte Programm und Buzzer neustarten.", "Verbindungsfehler", System.Windows.MessageBoxButton.OK, MessageBoxImage.Error);
@@ -97,7 +97,7 @@ namespace Quizbuzzer.Util
                 }
                 try
                 {
-                    SendCommandToEACHBuzzerAsync(LockAfterWrong);
+                    SendCommandToEACHBuzzerAsync(command, LockAfterWrong);
                 }
                 catch (Exception ex)
                 {
