@@ -25,7 +25,7 @@ namespace Quizbuzzer
             string selectedFilePath = Path.Combine(GlobalVariables.folderPathHinterGrundMusik, selectedFileName);
 
             // Stoppen Sie die aktuelle Wiedergabe, falls eine läuft
-            if (GlobalVariables.waveOut != null && GlobalVariables.waveOut.PlaybackState == PlaybackState.Playing)
+            if (GlobalVariables.waveOut != null)
             {
                 GlobalVariables.waveOut.Stop();
                 GlobalVariables.waveOut.Dispose();
@@ -34,14 +34,15 @@ namespace Quizbuzzer
 
             // Spielen Sie den neuen Sound ab
             GlobalVariables.waveOut = new WaveOutEvent();
-            // Only a missing directory is caught here; the player is then released and left null,
-            // so callers can test for null.
+            // A missing directory or file is caught here; the player is then released and left
+            // null, so callers can test for null.
             try
             {
                 var audioFileReader = new AudioFileReader(selectedFilePath);
+                GlobalVariables.waveOut.PlaybackStopped += (_, _) => audioFileReader.Dispose();
                 GlobalVariables.waveOut.Init(audioFileReader);
                 GlobalVariables.waveOut.Play();
-            }catch (DirectoryNotFoundException e)
+            }catch (IOException e)
             {
                 GlobalVariables.waveOut.Stop();
                 GlobalVariables.waveOut.Dispose();

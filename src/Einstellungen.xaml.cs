@@ -285,7 +285,7 @@ namespace Quizbuzzer
             string selectedFilePath = Path.Combine(GlobalVariables.folderPathHinterGrundMusik, selectedFileName);
 
             // Stoppen Sie die aktuelle Wiedergabe
-            if (GlobalVariables.waveOut != null && GlobalVariables.waveOut.PlaybackState == PlaybackState.Playing)
+            if (GlobalVariables.waveOut != null)
             {
                 GlobalVariables.waveOut.Stop();
                 GlobalVariables.waveOut.Dispose();
@@ -294,10 +294,21 @@ namespace Quizbuzzer
 
             // Spielen Sie den neuen Sound ab
             GlobalVariables.waveOut = new WaveOutEvent();
-            // The reader is not disposed here and lives on as long as the player uses it.
-            var audioFileReader = new AudioFileReader(selectedFilePath);
-            GlobalVariables.waveOut.Init(audioFileReader);
-            GlobalVariables.waveOut.Play();
+            // The reader lives on as long as the player uses it and is disposed when playback stops.
+            // A missing file releases the player and leaves it null, as in AudioUtil.
+            try
+            {
+                var audioFileReader = new AudioFileReader(selectedFilePath);
+                GlobalVariables.waveOut.PlaybackStopped += (_, _) => audioFileReader.Dispose();
+                GlobalVariables.waveOut.Init(audioFileReader);
+                GlobalVariables.waveOut.Play();
+            }
+            catch (IOException)
+            {
+                GlobalVariables.waveOut.Stop();
+                GlobalVariables.waveOut.Dispose();
+                GlobalVariables.waveOut = null;
+            }
         }
 
         private void StopHinterGrundMusik()
