@@ -60,17 +60,16 @@ namespace Quizbuzzer
                         // either is missing or empty, no shortcut is made.
                         if (!string.IsNullOrEmpty(company) && !string.IsNullOrEmpty(description))
                         {
-                            string desktopFile = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.Desktop), description + ".appref-ms");
+                            string desktopFile = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.Desktop), description + ".lnk");
                             string startMenu = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.Programs), company, description + ".appref-ms");
 
-                            // The ClickOnce entry under Programs\company is the source; without it
-                            // nothing is copied.
+                            // The ClickOnce entry under Programs\company is the target; without it
+                            // no shortcut is made.
                             if (File.Exists(startMenu))
                             {
-                                // Overwrites an existing file of the same name; the icon is set on
-                                // the copy, not on the original entry.
-                                File.Copy(startMenu, desktopFile, true);
-                                SetShortcutIcon(desktopFile, iconPath);
+                                // Overwrites an existing shortcut of the same name; the icon is set
+                                // on the shortcut, not on the original entry.
+                                SetShortcutIcon(desktopFile, startMenu, iconPath);
                             }
                         }
                     }
@@ -109,13 +108,12 @@ namespace Quizbuzzer
                         {
                             // Unlike the ClickOnce entry this goes to the Start Menu root, not
                             // into the company subfolder.
-                            string startMenuFile = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.StartMenu), description + ".appref-ms");
+                            string startMenuFile = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.StartMenu), description + ".lnk");
                             string startMenu = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.Programs), company, description + ".appref-ms");
 
                             if (File.Exists(startMenu))
                             {
-                                File.Copy(startMenu, startMenuFile, true);
-                                SetShortcutIcon(startMenuFile, iconPath);
+                                SetShortcutIcon(startMenuFile, startMenu, iconPath);
                             }
                         }
                     }
@@ -128,15 +126,16 @@ namespace Quizbuzzer
         }
 
         /// <summary>
-        /// Opens the copied file as a shell shortcut and saves it with the new icon location;
-        /// errors are only written to debug output.
+        /// Saves a shell shortcut (.lnk) to the target with the new icon location; the shell
+        /// edits only .lnk and .url files. Errors are only written to debug output.
         /// </summary>
-        private void SetShortcutIcon(string shortcutPath, string iconPath)
+        private void SetShortcutIcon(string shortcutPath, string targetPath, string iconPath)
         {
             try
             {
                 var shell = new WshShell();
                 var shortcut = (IWshShortcut)shell.CreateShortcut(shortcutPath);
+                shortcut.TargetPath = targetPath;
                 shortcut.IconLocation = iconPath;
                 shortcut.Save();
             }

@@ -1,6 +1,6 @@
 // Stand-in for the Windows COM type library IWshRuntimeLibrary (Windows Script Host Object Model).
 // Shell shortcuts can only be edited by Windows itself, so creating one is refused; App.xaml.cs
-// catches that and starts without changing the shortcut's icon.
+// catches that and starts without making the shortcut.
 using System;
 
 namespace IWshRuntimeLibrary
@@ -8,6 +8,8 @@ namespace IWshRuntimeLibrary
     public interface IWshShortcut
     {
         string IconLocation { get; set; }
+
+        string TargetPath { get; set; }
 
         void Save();
     }
