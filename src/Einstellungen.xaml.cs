@@ -227,18 +227,17 @@ namespace Quizbuzzer
         }
 
         /// <summary>
-        /// Plays a five second preview on a pool thread. The stop releases the shared waveOut, so a
-        /// preview also ends any background music that was started in that window.
+        /// Plays a five second preview on the UI thread, like every other use of the shared waveOut.
+        /// The stop releases it only while it still holds this preview's player, so a later preview
+        /// or music started in that window goes on.
         /// </summary>
-        private void btn_playHintergrundMusik(object sender, RoutedEventArgs e)
+        private async void btn_playHintergrundMusik(object sender, RoutedEventArgs e)
         {
-            Task.Run(() =>
-            {
-                PlayHinterGrundMusik();
-                Thread.Sleep(5000);
+            PlayHinterGrundMusik();
+            var preview = GlobalVariables.waveOut;
+            await Task.Delay(5000);
+            if (GlobalVariables.waveOut == preview)
                 StopHinterGrundMusik();
-
-            });
         }
 
 
