@@ -221,9 +221,19 @@ namespace Quizbuzzer
 
         }
 
-        private void btn_playBuzzerTon(object sender, RoutedEventArgs e)
+        /// <summary>
+        /// A sound that cannot be played, such as a missing file, is reported, not lost with the task.
+        /// </summary>
+        private async void btn_playBuzzerTon(object sender, RoutedEventArgs e)
         {
-              PlayBuzzerTonAsync();
+            try
+            {
+                await PlayBuzzerTonAsync();
+            }
+            catch (Exception ex)
+            {
+                MessageBox.Show(ex.Message, LocalizationUtil.Instance.Caption, MessageBoxButton.OK, MessageBoxImage.Error);
+            }
         }
 
         /// <summary>
