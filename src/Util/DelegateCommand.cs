@@ -42,12 +42,11 @@ namespace Quizbuzzer.Util
         /// </summary>
         /// <param name="parameter"></param>
         /// <returns></returns>
-        public void ExecuteAsync(object parameter) => this.execute(parameter);
+        public void Execute(object parameter) => this.execute(parameter);
 
         /// <summary>
-        /// Runs the action synchronously despite the name; an async lambda passed in runs as
-        /// fire-and-forget.
+        /// Runs the action synchronously; an async lambda passed in runs as fire-and-forget.
         /// </summary>
-        void ICommand.Execute(object parameter) => ExecuteAsync(parameter);
+        void ICommand.Execute(object parameter) => Execute(parameter);
     }
 }
