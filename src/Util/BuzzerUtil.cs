@@ -36,7 +36,7 @@ namespace Quizbuzzer.Util
             timer.Elapsed += (_,_) => ipv4 = null;
             timer.Start();
         }
-        private static void SendCommandToEACHBuzzerAsync(ToDo command, bool LockAfterWrong)
+        private static void SendCommandToEACHBuzzer(ToDo command, bool LockAfterWrong)
         {
             foreach (Buzzer b in GlobalVariables.ConnectedBuzzers)
             {
@@ -44,12 +44,12 @@ namespace Quizbuzzer.Util
                 // gets the command.
                 if (LockAfterWrong && b.LockedBuzzerAfterWrong)//Sperren des Buzzers jenachdem wie in den Optionen aktiviert oder nicht
                 {
-                    logger.LogInformation("{BuzzerUtil}[SendCommandToEACHBuzzerAsync] send Last -> Buzzer off");
+                    logger.LogInformation("{BuzzerUtil}[SendCommandToEACHBuzzer] send Last -> Buzzer off");
                     b.Send(ToDo.Last);
                 }
                 else
                 {
-                    logger.LogInformation("{BuzzerUtil}[SendCommandToEACHBuzzerAsync] send " + command);
+                    logger.LogInformation("{BuzzerUtil}[SendCommandToEACHBuzzer] send " + command);
                     b.Send(command);
                 }
 
@@ -97,7 +97,7 @@ namespace Quizbuzzer.Util
                 }
                 try
                 {
-                    SendCommandToEACHBuzzerAsync(command, LockAfterWrong);
+                    SendCommandToEACHBuzzer(command, LockAfterWrong);
                 }
                 catch (Exception ex)
                 {
