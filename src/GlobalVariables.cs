@@ -49,7 +49,7 @@ namespace Quizbuzzer
 
         public static int teamCounter = 1; //Demo Mannschaften zählen
         public static Stopwatch Timer { get; set; } = new Stopwatch();
-        public static bool Initialize = false;
+        public static bool Initialized = false;
 
         //FrontEnd 
         public static string TimePressed { get; set; }

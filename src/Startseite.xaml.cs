@@ -40,9 +40,9 @@ namespace Quizbuzzer
         /// </summary>
         private async void Startseite_Loaded(object sender, RoutedEventArgs e)
         {
-            if (GlobalVariables.Initialize)
+            if (GlobalVariables.Initialized)
                 return;
-            GlobalVariables.Initialize = true;
+            GlobalVariables.Initialized = true;
             GlobalVariables.client = new UdpClient(1235);
 
             var masterTimer = new DispatcherTimer { Interval = TimeSpan.FromSeconds(5) };
