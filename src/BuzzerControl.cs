@@ -292,7 +292,7 @@ namespace Quizbuzzer
         public void ColorChange(int red, int green, int blue)
         {
             // Rechteckfarbe 
-            Color buzzerColor = Color.FromRgb((byte)(red), (byte)(green), (byte)(blue));
+            Color buzzerColor = Color.FromRgb((byte)red, (byte)green, (byte)blue);
             Buzzer.BuzzerColor = buzzerColor;
             rt_teamColor.Fill = new SolidColorBrush(buzzerColor);
             UpdateComboBoxColor(buzzerColor);
@@ -322,7 +322,7 @@ namespace Quizbuzzer
         {
             // DropDownClosed also fires when the list closes without a new choice. In that case
             // the current selection's colour is re-applied and sent to the device again.
-            if (cb_TeamFarbe.SelectedItem as ComboBoxItem is ComboBoxItem selectedItem && (selectedItem.Background as SolidColorBrush) is SolidColorBrush solidColorBrush)
+            if (cb_TeamFarbe.SelectedItem is ComboBoxItem selectedItem && selectedItem.Background is SolidColorBrush solidColorBrush)
             {
                 Color teamColor = solidColorBrush.Color;
                 ColorChange(teamColor.R, teamColor.G, teamColor.B);
@@ -486,12 +486,11 @@ namespace Quizbuzzer
             }
 
             // After 1.5 s all devices receive a reset, which ends the identify flash.
-            var task = Task.Run(() =>
+            await Task.Run(() =>
             {
                 Thread.Sleep(TimeSpan.FromSeconds(1.5));
                 BuzzerUtil.SendResetCommandToAllBuzzersAsync(false, false);
             });
-            await task;
         }
     }
 }

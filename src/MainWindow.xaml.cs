@@ -25,7 +25,7 @@ namespace Quizbuzzer
             }
             catch (Exception ex)
             {
-                LoggingUtil.GetLoggerForFile<MainWindow>().LogError(ex, ex.Message + "\n --------------------------------------------------------- \n" + ex.StackTrace, System.Array.Empty<object>());
+                LoggingUtil.GetLoggerForFile<MainWindow>().LogError(ex, ex.Message + "\n --------------------------------------------------------- \n" + ex.StackTrace);
                 // Logged first so the failure is recorded even though rethrowing aborts window
                 // creation.
                 throw ex;

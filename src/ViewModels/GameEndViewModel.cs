@@ -49,7 +49,6 @@ namespace Quizbuzzer.ViewModels
         public void UpdateGameResults()
         {
             var sortedBuzzers = GlobalVariables.ConnectedBuzzers.OrderByDescending(b => b.gamePoints).ToList();
-            var count = sortedBuzzers.Count > 3 ? 3 : sortedBuzzers.Count;
 
             IDictionary<int, IEnumerable<Buzzer>> topGroups = new Dictionary<int, IEnumerable<Buzzer>>();
             // Each pass takes all teams tied with the current leader as one place, so places count

@@ -48,8 +48,7 @@ namespace Quizbuzzer.ViewModels
             set
             {
                 // value must not be null, because ToLower is called on it before any check.
-                var language = LocalizationUtil.Instance.SupportedLanguages.TryGetValue(value.ToLower(), out var lang) ? lang : null;
-                if (lang == null)
+                if (!LocalizationUtil.Instance.SupportedLanguages.TryGetValue(value.ToLower(), out var language))
                     return;
 
                 string nativetext = LocalizationUtil.GetLanguageFamilyOfLanguage(language).NativeName;
@@ -198,7 +197,7 @@ namespace Quizbuzzer.ViewModels
                 try
                 {
                     // First tries ';' as the separator with code page 1252 and a header row.
-                    csvContent = DataFrame.LoadCsv(filename, ';', true, null, null, -1, 10, false, Encoding.GetEncoding(1252), false, null);
+                    csvContent = DataFrame.LoadCsv(filename, ';', encoding: Encoding.GetEncoding(1252));
                 }
                 catch (Exception ex)
                 {
@@ -206,7 +205,7 @@ namespace Quizbuzzer.ViewModels
                     // other error is rethrown to the handlers below.
                     if (ex.Message.Contains("Delimiter"))
                     {
-                        csvContent = DataFrame.LoadCsv(filename, ',', true, null, null, -1, 10, false, Encoding.GetEncoding(1252), false, null);
+                        csvContent = DataFrame.LoadCsv(filename, ',', encoding: Encoding.GetEncoding(1252));
 
                     }
                     else
@@ -219,20 +218,17 @@ namespace Quizbuzzer.ViewModels
             }
             catch (IOException)
             {
-                var task = ShowError(this.Localization.MessageBoxText, this.Localization.Caption);
-                await task;
+                await ShowError(this.Localization.MessageBoxText, this.Localization.Caption);
                 this.Filename = String.Empty;
             }
             catch (FormatException)
             {
-                var task = ShowError(this.Localization.FormatErrorText, this.Localization.Caption);
-                await task;
+                await ShowError(this.Localization.FormatErrorText, this.Localization.Caption);
                 this.Filename = String.Empty;
             }
             catch(System.Exception)
             {
-                var task = ShowError(this.Localization.UnexpectedErrorText, this.Localization.Caption);
-                await task;
+                await ShowError(this.Localization.UnexpectedErrorText, this.Localization.Caption);
                 this.Filename = String.Empty;
             }
 
