@@ -54,7 +54,7 @@ namespace Quizbuzzer.ViewModels
             // Each pass takes all teams tied with the current leader as one place, so places count
             // distinct scores. Example: points 10, 10, 7, 5, 3 give place 1 to two teams, place 2
             // to 7 and place 3 to 5.
-            for (int i = 0; i < 3 && sortedBuzzers.Count > 0; i++)
+            for (int i = 0; i < colors.Length && sortedBuzzers.Count > 0; i++)
             {
                 topGroups[i] = sortedBuzzers.Where(b => b.gamePoints == (sortedBuzzers.FirstOrDefault()?.gamePoints)).ToList();
                 // Equal scores are adjacent after the sort, so skipping the group size drops
